@@ -1,0 +1,22 @@
+using TALVOLIN.Managers;
+using TALVOLIN.Model;
+using TALVOLIN.Pages;
+using TALVOLIN.Popups;
+using TALVOLIN.Resources.Localization;
+using TALVOLIN.Resources.Styles;
+using TALVOLIN.Utils;
+
+namespace TALVOLIN
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            InitializeComponent();
+
+            // AppShell's static model is created when the type is first used, so the shell binds
+            // to one shared instance.
+            MainPage = new AppShell();
+        }
+    }
+}

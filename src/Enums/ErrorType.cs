@@ -1,0 +1,10 @@
+namespace TALVOLIN.Enums
+{
+    /// <summary>
+    /// Same first three names as LogType but with no FATAL level.
+    /// </summary>
+    public enum ErrorType
+    {
+        INFO, WARN, ERROR
+    }
+}
