@@ -1,9 +1,5 @@
-using TALVOLIN.Managers;
-using TALVOLIN.Model;
 using TALVOLIN.Pages;
 using TALVOLIN.Popups;
-using TALVOLIN.Resources.Localization;
-using TALVOLIN.Resources.Styles;
 using TALVOLIN.Utils;
 
 namespace TALVOLIN

@@ -1,8 +1,5 @@
 using Mopups.Services;
-using TALVOLIN.Managers;
-using TALVOLIN.Model;
 using TALVOLIN.Popups;
-using TALVOLIN.Resources.Localization;
 using TALVOLIN.Utils;
 using TALVOLIN.ViewModels;
 using TALVOLIN.Enums;

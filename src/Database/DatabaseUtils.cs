@@ -29,9 +29,9 @@ namespace TALVOLIN.Database
             {
                 LogUtils.Log(LogType.INFO, "Connection is null");
 
-                // Connection string is inline; changing server or credentials means rebuilding the
-                // app.
-                string connStr = "server=203.0.113.10;user=<DB_USER>;pwd=<DB_PASSWORD>;database=talvolin_db;SslMode=VerifyFull";
+                // The inline connection string is the default; TALVOLIN_DB, when set, holds a whole
+                // connection string that takes its place.
+                string connStr = Environment.GetEnvironmentVariable("TALVOLIN_DB") ?? "server=203.0.113.10;user=<DB_USER>;pwd=<DB_PASSWORD>;database=talvolin_db;SslMode=VerifyFull";
 
                 LogUtils.Log(LogType.INFO, "Trying establish database connection");
 

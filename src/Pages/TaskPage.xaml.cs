@@ -1,5 +1,4 @@
 using System;
-using CommunityToolkit.Maui.Core.Extensions;
 using Microsoft.Maui.Controls;
 using Mopups.Services;
 using TALVOLIN.Database.Instances;

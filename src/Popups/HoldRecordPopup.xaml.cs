@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using TALVOLIN.Database;
 using TALVOLIN.Enums;
 using TALVOLIN.Instances;
-using TALVOLIN.Popups.MainPageOverlays;
 using TALVOLIN.ViewModels;
 
 namespace TALVOLIN.Popups;

@@ -1,0 +1,7 @@
+/// <summary>
+/// Crash reports of the app; FirebaseCrashlyticsService implements it.
+/// </summary>
+public interface ICrashlyticsService
+{
+    void CrashKit(string name, string message);
+}
