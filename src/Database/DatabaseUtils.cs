@@ -67,15 +67,22 @@ namespace TALVOLIN.Database
                     return conn;
                 } else
                 {
-                    // Reopen is not wrapped in try, so a failure here throws to the caller rather
-                    // than returning null.
+                    // A failed reopen returns null, as a failed first open does.
                     LogUtils.Log(LogType.INFO, "Connection is closed. Reopen and return established connection");
 
-                    // Reopen connection
-                    conn.Open();
+                    try
+                    {
+                        // Reopen connection
+                        conn.Open();
 
-                    // Return already established connection
-                    return conn;
+                        // Return already established connection
+                        return conn;
+                    }
+                    catch (Exception ex)
+                    {
+                        LogUtils.Log(LogType.FATAL, "MySQL connection unsuccessfully reopened. Error: " + ex.Message);
+                        return null;
+                    }
                 }
             }
         }

@@ -29,7 +29,7 @@ public partial class AddRecordPopup : PopupPage
 
     private void SaveButtonClicked(object sender, EventArgs e)
     {
-        if (RecordTypesListView.SelectedItem == null || model.Description.Equals("") || model.Solution.Equals(""))
+        if (RecordTypesListView.SelectedItem == null || string.IsNullOrEmpty(model.Description) || string.IsNullOrEmpty(model.Solution))
         {
             MopupService.Instance.PushAsync(new ErrorPopup(ErrorType.WARN, "První musíš vyplnit popisek, výsledek řešení a vybrat typ záznamu"));
             return;

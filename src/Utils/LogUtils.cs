@@ -25,6 +25,7 @@ public class LogUtils
         [CallerFilePath] string file = "null")
     {
         string prepare = $"\n[{DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss")}] ({type.ToString()}) {file.Substring(file.LastIndexOf('\\') + 1)}:{caller}:{lineNumber} » {content}";
+        Save(prepare);
     }
 
     private static void Save(string line)
