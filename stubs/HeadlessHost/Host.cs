@@ -1,6 +1,5 @@
 // Stand-in for the phone's screen and finger: starts the app as the platform does, shows what is on
 // screen as text and does what a line of text says.
-using System.Collections;
 using System.Text;
 using Microsoft.Maui.Controls.Internals;
 using Mopups.Services;
@@ -9,8 +8,7 @@ namespace HeadlessHost;
 
 public class Host
 {
-    public Window Window { get; private set; } = null!;
-    public Shell Shell { get; private set; } = null!;
+    Shell Shell = null!;
 
     Page? appeared;
     readonly List<Action<string?>> elements = new();
@@ -26,11 +24,11 @@ public class Host
         MauiApp mauiApp = TALVOLIN.MauiProgram.CreateMauiApp();
         var context = new MauiContext(mauiApp.Services);
         var app = mauiApp.Services.GetRequiredService<IApplication>();
-        Window = (Window)app.CreateWindow(new ActivationState(context));
+        var window = (Window)app.CreateWindow(new ActivationState(context));
         var handler = new HostWindowHandler();
         handler.SetMauiContext(context);
-        Window.Handler = handler;
-        Shell = (Shell)Window.Page!;
+        window.Handler = handler;
+        Shell = (Shell)window.Page!;
         appeared = null;
         ShowPage();
     }
