@@ -17,7 +17,7 @@ namespace HeadlessHost;
 /// </summary>
 public class HostDispatcher : IDispatcher, IDispatcherProvider
 {
-    readonly BlockingCollection<Action> queue = new();
+    readonly ConcurrentQueue<Action> queue = new();
 
     public Thread MainThread { get; set; } = Thread.CurrentThread;
 
@@ -25,13 +25,13 @@ public class HostDispatcher : IDispatcher, IDispatcherProvider
 
     public bool Dispatch(Action action)
     {
-        queue.Add(action);
+        queue.Enqueue(action);
         return true;
     }
 
     public bool DispatchDelayed(TimeSpan delay, Action action)
     {
-        Task.Delay(delay).ContinueWith(_ => queue.Add(action));
+        Task.Delay(delay).ContinueWith(_ => queue.Enqueue(action));
         return true;
     }
 
@@ -44,7 +44,7 @@ public class HostDispatcher : IDispatcher, IDispatcherProvider
     /// </summary>
     public void RunPending()
     {
-        while (queue.TryTake(out Action? action))
+        while (queue.TryDequeue(out Action? action))
             action();
     }
 }
