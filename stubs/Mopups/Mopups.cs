@@ -14,9 +14,7 @@ namespace Mopups.Animations
     public class ScaleAnimation
     {
         public uint DurationIn { get; set; }
-        public uint DurationOut { get; set; }
         public Easing? EasingIn { get; set; }
-        public Easing? EasingOut { get; set; }
         public MoveAnimationOptions PositionIn { get; set; }
         public MoveAnimationOptions PositionOut { get; set; }
         public double ScaleIn { get; set; }
