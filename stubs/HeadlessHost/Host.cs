@@ -2,6 +2,7 @@
 // screen as text and does what a line of text says.
 using System.Text;
 using Microsoft.Maui.Controls.Internals;
+using Microsoft.Maui.Networking;
 using Mopups.Services;
 
 namespace HeadlessHost;
@@ -12,6 +13,7 @@ public class Host
 
     Page? appeared;
     readonly List<Action<string?>> elements = new();
+    bool numbering;
 
     /// <summary>
     /// Starts the app: the app's window with a handler and a MauiContext, and the shell's first
@@ -60,12 +62,18 @@ public class Host
 
     /// <summary>
     /// Does what a line says: "N" taps element N, "N text" types into entry or editor N,
-    /// "go Title" opens that flyout item, "back" goes back one page or closes the popup.
+    /// "go Title" opens that flyout item, "back" goes back one page or closes the popup,
+    /// "offline" and "online" turn the phone's network off and on. While a popup is shown, it
+    /// covers the window: only its own elements have numbers and "go" is refused.
     /// </summary>
     public void Do(string line)
     {
         line = line.Trim();
-        if (line.StartsWith("go "))
+        if (line is "offline" or "online")
+            HostPlatform.Network.Access = line == "online" ? NetworkAccess.Internet : NetworkAccess.None;
+        else if (line.StartsWith("go ") && MopupService.Instance.PopupStack.Count > 0)
+            throw new UnknownLineException("A popup covers the screen");
+        else if (line.StartsWith("go "))
             Shell.CurrentItem = Shell.Items.FirstOrDefault(item => item.Title == line[3..].Trim())
                 ?? throw new UnknownLineException($"No flyout item {line[3..].Trim()}");
         else if (line == "back")
@@ -89,12 +97,13 @@ public class Host
 
     /// <summary>
     /// The screen as text: the title bar, the flyout's items and footer, the page and the top
-    /// popup, each element that a finger can use numbered.
+    /// popup, each element that a finger can use numbered: only the popup's while one is shown.
     /// </summary>
     public string Screen()
     {
         HostPlatform.Dispatcher.RunPending();
         elements.Clear();
+        numbering = MopupService.Instance.PopupStack.Count == 0;
         var screen = new StringBuilder();
         var titleBar = new List<string>();
         Texts(Shell.GetTitleView(Shell), titleBar);
@@ -107,6 +116,7 @@ public class Host
         if (MopupService.Instance.PopupStack.LastOrDefault() is { } popup)
         {
             screen.AppendLine("═ popup " + popup.GetType().Name);
+            numbering = true;
             Render(popup, screen);
         }
         return screen.ToString();
@@ -166,6 +176,11 @@ public class Host
 
     void Add(StringBuilder screen, string text, Action<string?> use)
     {
+        if (!numbering)
+        {
+            screen.AppendLine("  " + text);
+            return;
+        }
         elements.Add(use);
         screen.AppendLine($"  [{elements.Count}] {text}");
     }

@@ -70,8 +70,8 @@ public class HostFileSystem : IFileSystem
 }
 
 /// <summary>
-/// Internet while the machine has a network interface up; a test may set Access to take the app
-/// offline.
+/// Internet while the machine has a network interface up; a test, or the host's lines "offline"
+/// and "online", set Access to take the app off the network and back.
 /// </summary>
 public class HostConnectivity : IConnectivity
 {

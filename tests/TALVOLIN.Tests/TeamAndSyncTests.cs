@@ -83,13 +83,13 @@ public class TeamAndSyncTests
         var app = TestApp.Start();
         TestApp.Query("UPDATE Citizen SET Lastname = @p0 WHERE ID = 2", "Nováková");
 
-        FireTimer("✅");
+        FireTimer(app, "✅");
         Assert.Equal("Nováková", CacheUtils.GetCitizenById(2).Lastname);
         Assert.Contains(AppShell.Model.LastSyncDate.ToString() + " · ✅", app.TitleBar);
 
         using (TestApp.DatabaseDown())
         {
-            FireTimer("❌");
+            FireTimer(app, "❌");
             Assert.EndsWith("❌", app.TitleBar);
             Assert.Equal("Nováková", CacheUtils.GetCitizenById(2).Lastname);
         }
@@ -133,14 +133,15 @@ public class TeamAndSyncTests
     }
 
     /// <summary>
-    /// Fires the sync timer now rather than in ten minutes, and waits until its sync sets the
-    /// sync date and the given status.
+    /// Fires the sync timer now rather than in ten minutes, and waits until the title bar shows
+    /// its new sync date and the given status.
     /// </summary>
-    static void FireTimer(string status)
+    static void FireTimer(TestApp app, string status)
     {
         var timer = (Timer)typeof(DownloadDatabaseTimer).GetField("timer", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
         DateTime synced = AppShell.Model.LastSyncDate;
         timer.Change(0, 600000);
-        Assert.True(SpinWait.SpinUntil(() => AppShell.Model.LastSyncDate != synced && AppShell.Model.LastSyncStatus == status, TimeSpan.FromSeconds(30)));
+        Assert.True(SpinWait.SpinUntil(() => AppShell.Model.LastSyncDate != synced
+            && app.TitleBar.Contains($"{AppShell.Model.LastSyncDate} · {status}"), TimeSpan.FromSeconds(30)));
     }
 }
