@@ -411,8 +411,7 @@ namespace TALVOLIN.Database
         }
 
         /// <summary>
-        /// LIMIT 1 loads only the single newest unsolved wanted notice in total, not one per
-        /// citizen.
+        /// Loads every unsolved wanted notice, newest first, so each citizen keeps their newest one.
         /// </summary>
         public static void LoadWanteds()
         {
@@ -420,7 +419,7 @@ namespace TALVOLIN.Database
             LogUtils.Log(LogType.INFO, "Loading wanteds");
 
             // Create new query and store it as an MySqlDataReader (objekt)
-            MySqlDataReader cmdQuery = new MySqlCommand("SELECT * FROM Wanted WHERE Solved=0 ORDER BY CreateDate DESC LIMIT 1;", GetMySqlConnection()).ExecuteReader();
+            MySqlDataReader cmdQuery = new MySqlCommand("SELECT * FROM Wanted WHERE Solved=0 ORDER BY CreateDate DESC;", GetMySqlConnection()).ExecuteReader();
 
             // Debug variables
             int wantedAmount = 0;
@@ -431,7 +430,7 @@ namespace TALVOLIN.Database
 
                 if (c != null)
                 {
-                    c.Wanted = new WantedInstance(
+                    c.Wanted ??= new WantedInstance(
                             cmdQuery.GetInt32(0), // ID
                             cmdQuery.GetString(1), // Reason
                             cmdQuery.GetDateTime(2), // CreateDate

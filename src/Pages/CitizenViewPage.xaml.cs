@@ -23,13 +23,14 @@ public partial class CitizenViewPage : ContentPage
     }
 
     /// <summary>
-    /// Every popup closing fires this, so anything but AddRecordPopup is ignored; the handler stays
-    /// subscribed and one more is added per add click.
+    /// Every popup closing fires this, so anything but AddRecordPopup is ignored; the handler is
+    /// removed when the add popup closes, and the next add click subscribes it again.
     /// </summary>
     private void Instance_Popped(object? sender, Mopups.Events.PopupNavigationEventArgs e)
     {
         if(e.Page.GetType() != typeof(AddRecordPopup))
             return;
+        Mopups.Services.MopupService.Instance.Popped -= Instance_Popped;
         // Status written by the add popup: -1 failed both stores, 1 saved to database, 2 saved
         // locally; 0 or other values show nothing.
         switch (Utils.CacheUtils.RecordSaveStatus)

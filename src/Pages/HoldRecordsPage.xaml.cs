@@ -40,6 +40,7 @@ public partial class HoldRecordsPage : ContentPage
         // HoldRecordPopup triggers a reload.
         if (e.Page.GetType() != typeof(HoldRecordPopup))
             return;
+        MopupService.Instance.Popped -= Instance_Popped;
 
         UpdateContent();
     }

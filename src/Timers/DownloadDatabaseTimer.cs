@@ -16,6 +16,14 @@ public class DownloadDatabaseTimer
     public static void FireTimer() => timer = new Timer((x) =>
         {
             LogUtils.Log(LogType.INFO, "Attempt to download data from database");
-            CacheUtils.LoadCacheAsync();
+            try
+            {
+                CacheUtils.LoadCacheAsync();
+            }
+            catch (Exception ex)
+            {
+                // Nothing above this thread-pool callback catches, so a failed load is logged here
+                LogUtils.Log(LogType.ERROR, "Cache loading failed. Error: " + ex.Message);
+            }
         }, null, 600000, 600000);
 }

@@ -3,7 +3,7 @@ using TALVOLIN.Enums;
 using TALVOLIN.Instances;
 using TALVOLIN.Popups;
 using TALVOLIN.Utils;
-using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ComponentModel;
 
 namespace TALVOLIN.ViewModels;
@@ -15,8 +15,8 @@ public class HoldRecordViewModel : INotifyPropertyChanged
         => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
 
     // -- ATRIBUTY -- 
-    private List<HoldRecordInstance> holdRecords;
-    public List<HoldRecordInstance> HoldRecords
+    private ObservableCollection<HoldRecordInstance> holdRecords;
+    public ObservableCollection<HoldRecordInstance> HoldRecords
     {
         get => holdRecords;
         set

@@ -59,6 +59,14 @@ public class JobTests
         Assert.Contains("Králová", screen);
         foreach (string hidden in new[] { "HLEDÁN", "Řidičský průkaz", "Zbrojní průkaz", "Licence k podnikání", "StreamImageSource" })
             Assert.DoesNotContain(hidden, screen);
+
+        // Each citizen keeps their newest unsolved notice
+        TestApp.Query("INSERT INTO Wanted VALUES (2, @p0, @p1, 1, 0, 1), (3, @p2, @p1, 2, 0, 2)", "Krádež", new DateTime(2026, 2, 1), "Výtržnost");
+        app = TestApp.Start(fresh: false);
+        app.Type("Registrační číslo", "C-300");
+        app.Tap("Vyhledat");
+        Assert.Contains("Výtržnost", app.Screen);
+        Assert.Equal("Útěk z vazby", CacheUtils.GetCitizenById(1).Wanted.Reason);
     }
 
     [Fact]
@@ -76,12 +84,15 @@ public class JobTests
     [Fact]
     public void AddedRecordGoesToTheDatabase()
     {
-        var app = AddRecord("Nehoda");
+        var app = OpenCitizen("C-200");
+        int handlers = TestApp.PoppedHandlers();
+        AddRecord(app, "Nehoda");
 
         Assert.Contains("zapsan do databaze", app.Screen);
         Assert.Equal(1L, TestApp.Query("SELECT COUNT(*) FROM Record WHERE Description = @p0 AND CitizenID = 1 AND PoliceManID = 1", "Nehoda"));
         app.Tap("Zavřít");
         Assert.Contains("Nehoda", app.Screen);
+        Assert.Equal(handlers, TestApp.PoppedHandlers());
     }
 
     [Fact]

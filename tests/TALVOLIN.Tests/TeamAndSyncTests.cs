@@ -69,10 +69,12 @@ public class TeamAndSyncTests
     public void HeldRecordMarkedDoneIsDroppedUnsent()
     {
         var app = HoldRecord();
+        int handlers = TestApp.PoppedHandlers();
         app.Tap("Petr Svoboda");
         app.Tap("Označit jako hotovo");
 
         Assert.DoesNotContain("Petr Svoboda", app.Screen);
+        Assert.Equal(handlers, TestApp.PoppedHandlers());
         Assert.Equal("[]", File.ReadAllText(CommonUtils.RECORDS_FILE_PATH));
         Assert.Equal(0L, TestApp.Query("SELECT COUNT(*) FROM Record WHERE Description = @p0", "Nehoda"));
     }
@@ -91,6 +93,13 @@ public class TeamAndSyncTests
         {
             FireTimer(app, "❌");
             Assert.EndsWith("❌", app.TitleBar);
+            Assert.Equal("Nováková", CacheUtils.GetCitizenById(2).Lastname);
+
+            // No local cache to fall back on: the failure is logged and the app keeps running
+            File.Delete(CommonUtils.APP_CACHE_FILE_PATH);
+            File.Delete("TALVOLIN.log");
+            FireTimer(app, "❌");
+            Assert.True(SpinWait.SpinUntil(() => File.ReadAllText("TALVOLIN.log").Contains("Cache loading failed"), TimeSpan.FromSeconds(30)));
             Assert.Equal("Nováková", CacheUtils.GetCitizenById(2).Lastname);
         }
     }

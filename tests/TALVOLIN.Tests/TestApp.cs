@@ -105,6 +105,12 @@ public class TestApp
     }
 
     /// <summary>
+    /// How many handlers MopupService.Popped holds now.
+    /// </summary>
+    public static int PoppedHandlers() =>
+        (typeof(MopupService).GetField("Popped", BindingFlags.NonPublic | BindingFlags.Instance)!.GetValue(MopupService.Instance) as Delegate)?.GetInvocationList().Length ?? 0;
+
+    /// <summary>
     /// Runs a query on the test's own connection to the database.
     /// </summary>
     public static object? Query(string sql, params object[] values)
