@@ -53,10 +53,10 @@ public partial class CitizenViewPage : ContentPage
 
     private void OnRecordSelected(object sender, SelectionChangedEventArgs e)
     {
-        var selectedPerson = e.CurrentSelection.FirstOrDefault() as RecordInstance;
-        if (selectedPerson != null)
+        var selectedRecord = e.CurrentSelection.FirstOrDefault() as RecordInstance;
+        if (selectedRecord != null)
         {
-            Mopups.Services.MopupService.Instance.PushAsync(new RecordPopup(selectedPerson));
+            Mopups.Services.MopupService.Instance.PushAsync(new RecordPopup(selectedRecord));
         }
     }
     void LoadContent()

@@ -41,17 +41,17 @@ public partial class AddRecordPopup : PopupPage
         }
         // Maps the selected type to its position among the first three entries of RecordTypes, and
         // that position is what the record stores. If nothing matches, the value stays -1.
-        int indexTemp = -1;
+        int recordType = -1;
         for (int i = 0; i < 3; i++)
         {
             if (model.RecordTypes[i].Equals(RecordTypesListView.SelectedItem))
             {
-                indexTemp = i;
+                recordType = i;
                 break;
             }
         }
         // The ID is -1 because the record has no database ID yet.
-        RecordInstance record = new RecordInstance(-1, indexTemp, DateTime.Now, model.Description, model.Solution, CacheUtils.LoggedPoliceman.Fullname);
+        RecordInstance record = new RecordInstance(-1, recordType, DateTime.Now, model.Description, model.Solution, CacheUtils.LoggedPoliceman.Fullname);
         record.CitizenID = citizen.ID;
         record.PoliceManID = CacheUtils.LoggedPoliceman.ID;
         // Online saves go straight to the database and set status 1. Offline saves go to the JSON
