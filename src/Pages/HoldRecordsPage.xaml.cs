@@ -23,11 +23,7 @@ public partial class HoldRecordsPage : ContentPage
 
     private void ListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
     {
-        if (e.SelectedItem is not HoldRecordInstance)
-            return;
-
-        HoldRecordInstance holdRecord = e.SelectedItem as HoldRecordInstance;
-        if (holdRecord == null)
+        if (e.SelectedItem is not HoldRecordInstance holdRecord)
             return;
 
         MopupService.Instance.PushAsync(new HoldRecordPopup(model, holdRecord));

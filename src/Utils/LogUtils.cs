@@ -24,8 +24,7 @@ public class LogUtils
         [CallerMemberName] string caller = "null",
         [CallerFilePath] string file = "null")
     {
-        string prepare = $"\n[{DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss")}] ({type.ToString()}) {file.Substring(file.LastIndexOf('\\') + 1)}:{caller}:{lineNumber} » {content}";
-        Save(prepare);
+        Save($"\n[{DateTime.Now.ToString("dd-MM-yyyy HH:mm:ss")}] ({type}) {file.Substring(file.LastIndexOf('\\') + 1)}:{caller}:{lineNumber} » {content}");
     }
 
     private static void Save(string line)

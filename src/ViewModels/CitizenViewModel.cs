@@ -24,7 +24,7 @@ public class CitizenViewModel : INotifyPropertyChanged
             if (citizen != value)
             {
                 citizen = value;
-                this.IsWanted = value.Wanted != null ? true : false;
+                this.IsWanted = value.Wanted != null;
                 OnPropertyChanged(nameof(Citizen));
             }
         }
